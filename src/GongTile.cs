@@ -5,6 +5,7 @@ using UnityEngine;
 public class GongTile : MonoBehaviour {
 	public SphereCollider col;
 	public float Radius = 0f, Limit = 2F, Speed = .1f;
+	public WaveConfig waveConfig;
 	
 	public List<int> alreadyStertedBy;
 	public int startedByPlayer;
@@ -30,12 +31,19 @@ public class GongTile : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-
+		// From a strike on, the wave collider grows up to Limit.
+		if (alreadyStertedBy.Count > 0 && Radius < Limit)
+		{
+			Radius = Mathf.Min(Radius + Speed, Limit);
+			col.radius = Radius;
+		}
 	}
 
 	public void ResetGong()
 	{
 		alreadyStertedBy.Clear();
+		Radius = 0f;
+		col.radius = Radius;
 	}
 
 	public bool TriggerWave(int player)
@@ -52,6 +60,8 @@ public class GongTile : MonoBehaviour {
 
 			startedByPlayer = player;
 			alreadyStertedBy.Add(player);
+			waveConfig.Position = transform.position;
+			WaveManager.Instance.SpawnWave(waveConfig);
 
 			GameObject[] allPlayers = GameObject.FindGameObjectsWithTag("Character");
 			Vector3 tilePos = this.transform.position;

@@ -489,8 +489,8 @@ public class PlayerMovement : MonoBehaviour
                 break;
             case "Wave":
                 int starter = other.gameObject.GetComponentInParent<GongTile>().startedByPlayer;
-                // A player's own wave is made non-colliding with them; any other wave kills them
-                // and credits its starter.
+                // A player's own wave is made non-colliding with them; any other wave kills them,
+                // unless they are already dead, and credits its starter.
                 if (starter == Player)
                 {
                     // No clipping
@@ -499,7 +499,7 @@ public class PlayerMovement : MonoBehaviour
                         other.gameObject.GetComponent<Collider>()
                     );
                 }
-                else
+                else if (!isDead)
                 {
                     DieByPlayer(starter);
                 }
