@@ -213,10 +213,11 @@ namespace UnityEngine
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody> ())
 				body.transform.position += body.velocity * Time.deltaTime;
 			Collider[] colliders = Object.FindObjectsOfType<Collider> ();
+			bool[] moving = colliders.Select (c => c.gameObject.GetComponentInParent<Rigidbody> () != null).ToArray ();
 			var now = new HashSet<(Collider, Collider)> ();
 			for (int i = 0; i < colliders.Length; i++)
 				for (int j = i + 1; j < colliders.Length; j++)
-					if (Overlap (colliders[i], colliders[j]) && !ignored.Contains ((colliders[i], colliders[j])))
+					if ((moving[i] || moving[j]) && Overlap (colliders[i], colliders[j]) && !ignored.Contains ((colliders[i], colliders[j])))
 						now.Add ((colliders[i], colliders[j]));
 			var entered = now.Except (touching).ToList ();
 			var left = touching.Except (now).ToList ();
@@ -229,7 +230,6 @@ namespace UnityEngine
 		{
 			Vector3 distance = a.transform.position - b.transform.position;
 			return a.gameObject != b.gameObject
-				&& (a.gameObject.GetComponentInParent<Rigidbody> () != null || b.gameObject.GetComponentInParent<Rigidbody> () != null)
 				&& Math.Abs (distance.x) < a.extent + b.extent && Math.Abs (distance.z) < a.extent + b.extent;
 		}
 
