@@ -147,12 +147,12 @@ public class PigBehaviour : MonoBehaviour {
 
   void RotatePig(Vector3 v) {
     if (v.x == 1)
-  	  transform.rotation = Quaternion.Euler (transform.rotation.x, 180, transform.rotation.z);
+  	  transform.rotation = Quaternion.Euler (transform.eulerAngles.x, 180, transform.eulerAngles.z);
   	else if (v.x == -1)
-  	  transform.rotation = Quaternion.Euler (transform.rotation.x, 0, transform.rotation.z);
+  	  transform.rotation = Quaternion.Euler (transform.eulerAngles.x, 0, transform.eulerAngles.z);
   	else if (v.z == 1)
-  	  transform.rotation = Quaternion.Euler (transform.rotation.x, 90, transform.rotation.z);
+  	  transform.rotation = Quaternion.Euler (transform.eulerAngles.x, 90, transform.eulerAngles.z);
   	else if (v.z == -1)
-  	  transform.rotation = Quaternion.Euler (transform.rotation.x, -90, transform.rotation.z);
+  	  transform.rotation = Quaternion.Euler (transform.eulerAngles.x, -90, transform.eulerAngles.z);
   }
 }

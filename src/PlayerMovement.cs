@@ -390,6 +390,12 @@ public class PlayerMovement : MonoBehaviour
 
     public void DieByPlayer(int killer)
     {
+        // A player already dead is neither scored nor killed again.
+        if (isDead)
+        {
+            return;
+        }
+
         // Update score
         sceneManager.GetComponent<GameManager>().UpdateScore(killer, Player);
 
@@ -403,6 +409,12 @@ public class PlayerMovement : MonoBehaviour
 
     public void DieByFall()
     {
+        // A player already dead is neither scored nor killed again.
+        if (isDead)
+        {
+            return;
+        }
+
         // Update score
         sceneManager.GetComponent<GameManager>().LosePoint(Player);
 
@@ -489,8 +501,8 @@ public class PlayerMovement : MonoBehaviour
                 break;
             case "Wave":
                 int starter = other.gameObject.GetComponentInParent<GongTile>().startedByPlayer;
-                // A player's own wave is made non-colliding with them; any other wave kills them,
-                // unless they are already dead, and credits its starter.
+                // A player's own wave is made non-colliding with them; any other wave kills them
+                // and credits its starter.
                 if (starter == Player)
                 {
                     // No clipping
@@ -499,7 +511,7 @@ public class PlayerMovement : MonoBehaviour
                         other.gameObject.GetComponent<Collider>()
                     );
                 }
-                else if (!isDead)
+                else
                 {
                     DieByPlayer(starter);
                 }
@@ -520,19 +532,19 @@ public class PlayerMovement : MonoBehaviour
     {
         if (v.x > 0)
         {
-            transform.rotation = Quaternion.Euler(transform.rotation.x, 180, transform.rotation.z);
+            transform.rotation = Quaternion.Euler(transform.eulerAngles.x, 180, transform.eulerAngles.z);
         }
         else if (v.x < 0)
         {
-            transform.rotation = Quaternion.Euler(transform.rotation.x, 0, transform.rotation.z);
+            transform.rotation = Quaternion.Euler(transform.eulerAngles.x, 0, transform.eulerAngles.z);
         }
         else if (v.z > 0)
         {
-            transform.rotation = Quaternion.Euler(transform.rotation.x, 90, transform.rotation.z);
+            transform.rotation = Quaternion.Euler(transform.eulerAngles.x, 90, transform.eulerAngles.z);
         }
         else if (v.z < 0)
         {
-            transform.rotation = Quaternion.Euler(transform.rotation.x, -90, transform.rotation.z);
+            transform.rotation = Quaternion.Euler(transform.eulerAngles.x, -90, transform.eulerAngles.z);
         }
     }
 

@@ -25,17 +25,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Kept as Euler angles; x and z are the parts of the unit quaternion, turned in Z, X, Y order.
+	/// Kept as Euler angles.
 	/// </summary>
 	public struct Quaternion
 	{
 		public Vector3 eulerAngles;
 		public static Quaternion identity => default;
 		public static Quaternion Euler (float x, float y, float z) => new Quaternion { eulerAngles = new Vector3 (x, y, z) };
-		public float x => C (eulerAngles.y) * S (eulerAngles.x) * C (eulerAngles.z) + S (eulerAngles.y) * C (eulerAngles.x) * S (eulerAngles.z);
-		public float z => C (eulerAngles.y) * C (eulerAngles.x) * S (eulerAngles.z) - S (eulerAngles.y) * S (eulerAngles.x) * C (eulerAngles.z);
-		static float S (float degrees) => MathF.Sin (degrees * MathF.PI / 360);
-		static float C (float degrees) => MathF.Cos (degrees * MathF.PI / 360);
 	}
 
 	public record struct Color (float r, float g, float b, float a = 1)

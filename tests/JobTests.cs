@@ -149,6 +149,9 @@ public class JobTests
 		Assert.True (player.isDead && player.Model.activeSelf);
 		Assert.True (player.GetComponentInChildren<Animator> ().GetBool (Constants.ANIM_DEAD));
 		Assert.Equal (Vector3.zero, player.rb.velocity);
+		// The arena dropping a dead player costs no point.
+		player.DieByFall ();
+		Assert.Equal (0, Count ("Player 1 fell"));
 		Step ("keyboardRight1");
 		Assert.Equal (new Vector3 (6, 1, -1), player.transform.position);
 		Type ("wait 0.5");
