@@ -7,7 +7,7 @@ public class GongTile : MonoBehaviour {
 	public float Radius = 0f, Limit = 2F, Speed = .1f;
 	public WaveConfig waveConfig;
 	
-	public List<int> alreadyStertedBy;
+	public List<int> alreadyStartedBy;
 	public int startedByPlayer;
 
 	GameObject sceneManager;
@@ -26,13 +26,13 @@ public class GongTile : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// The list exists only from Start on; ResetGong and TriggerWave rely on it.
-		alreadyStertedBy = new List<int>();
+		alreadyStartedBy = new List<int>();
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		// From a strike on, the wave collider grows up to Limit.
-		if (alreadyStertedBy.Count > 0 && Radius < Limit)
+		if (alreadyStartedBy.Count > 0 && Radius < Limit)
 		{
 			Radius = Mathf.Min(Radius + Speed, Limit);
 			col.radius = Radius;
@@ -41,7 +41,7 @@ public class GongTile : MonoBehaviour {
 
 	public void ResetGong()
 	{
-		alreadyStertedBy.Clear();
+		alreadyStartedBy.Clear();
 		Radius = 0f;
 		col.radius = Radius;
 	}
@@ -51,7 +51,7 @@ public class GongTile : MonoBehaviour {
 
 		// Each player may strike once until ResetGong; a repeat strike returns false and changes
 		// nothing.
-		if (!alreadyStertedBy.Contains(player))
+		if (!alreadyStartedBy.Contains(player))
 		{
 			ParticleSystem ps = GetComponentInChildren<ParticleSystem>();
 			
@@ -59,7 +59,7 @@ public class GongTile : MonoBehaviour {
 			ps.Play();
 
 			startedByPlayer = player;
-			alreadyStertedBy.Add(player);
+			alreadyStartedBy.Add(player);
 			waveConfig.Position = transform.position;
 			WaveManager.Instance.SpawnWave(waveConfig);
 

@@ -39,12 +39,12 @@ public class LevelManager : MonoBehaviour {
 		// destroyed.
 		_areas.Remove(areaToRemove);
 		Vector3 position = target.transform.position;
-		float timeToDestory = target.StartDelete ();
-		Destroy (target.gameObject, timeToDestory);
+		float timeToDestroy = target.StartDelete ();
+		Destroy (target.gameObject, timeToDestroy);
 		// Players are knocked off halfway through the tile's delete time, while it is still
 		// visible.
-		StartCoroutine (KillPlayers (areaToRemove, timeToDestory / 2f));
-		StartCoroutine (RespawnArea (position, timeToDestory));
+		StartCoroutine (KillPlayers (areaToRemove, timeToDestroy / 2f));
+		StartCoroutine (RespawnArea (position, timeToDestroy));
 	}
 
 	private IEnumerator RespawnArea(Vector3 position, float delay) {

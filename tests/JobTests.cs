@@ -122,7 +122,7 @@ public class JobTests
 		Assert.Equal (1, Count ("Player 0 killed"));
 		Type ("wait 2.5");
 		Assert.Equal (0, gong.col.radius);
-		Assert.Empty (gong.alreadyStertedBy);
+		Assert.Empty (gong.alreadyStartedBy);
 		Assert.Single (GameObject.FindGameObjectsWithTag (Constants.GONG_TAG));
 	}
 
