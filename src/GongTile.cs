@@ -17,7 +17,7 @@ public class GongTile : MonoBehaviour {
 	/// </summary>
 	private void Awake()
 	{
-		sceneManager = GameObject.FindGameObjectWithTag("SceneManager");
+		sceneManager = GameObject.FindGameObjectWithTag(Constants.SCENE_MANAGER_TAG);
 		int area = gameObject.GetArea();
 		sceneManager.GetComponent<GameManager>().RegisterNewGong(gameObject,area);
 		startedByPlayer = -1;
@@ -63,7 +63,7 @@ public class GongTile : MonoBehaviour {
 			waveConfig.Position = transform.position;
 			WaveManager.Instance.SpawnWave(waveConfig);
 
-			GameObject[] allPlayers = GameObject.FindGameObjectsWithTag("Character");
+			GameObject[] allPlayers = GameObject.FindGameObjectsWithTag(Constants.CHARACTER_TAG);
 			Vector3 tilePos = this.transform.position;
 			
 			foreach(GameObject playerObject in allPlayers)

@@ -34,7 +34,7 @@ public class IntroManager : MonoBehaviour {
 		// C is tested first because Input.anyKey is also true for C, so without this order C would
 		// start the match.
 		if (!gameStarted && Input.GetKeyDown(KeyCode.C)) {
-			SceneManager.LoadScene("Credits");
+			SceneManager.LoadScene(Constants.CREDITS_SCENE);
 		}
 		else if(!gameStarted && Input.anyKey) {
 			// Set before the coroutines so holding a key does not restart the sequence on later
@@ -86,6 +86,6 @@ public class IntroManager : MonoBehaviour {
 
 	IEnumerator StartGame() {
 		yield return new WaitForSeconds (toStart);
-		SceneManager.LoadScene ("GameFinal");
+		SceneManager.LoadScene (Constants.GAME_SCENE);
 	}
 }

@@ -15,7 +15,7 @@ public class LevelManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_areas = new Dictionary<int, AreaBehaviour> ();
-		GameObject.FindGameObjectsWithTag ("Area").ToList ().ForEach (o => {
+		GameObject.FindGameObjectsWithTag (Constants.AREA_TAG).ToList ().ForEach (o => {
 			_areas.Add(o.GetArea(), o.GetComponent<AreaBehaviour>() );
 		});
 
@@ -52,7 +52,7 @@ public class LevelManager : MonoBehaviour {
 		// Rebuilt from the scene tags once the old tile is destroyed; the new tile is created
 		// after the scan, so it only joins the dictionary on the next respawn.
 		_areas.Clear ();
-		GameObject.FindGameObjectsWithTag ("Area").ToList ().ForEach (o => {
+		GameObject.FindGameObjectsWithTag (Constants.AREA_TAG).ToList ().ForEach (o => {
 			_areas.Add(o.GetArea(), o.GetComponent<AreaBehaviour>() );
 		});
 		GameObject go = Instantiate (areaTypes [Random.Range (0, areaTypes.Count ())], position, Quaternion.identity);
@@ -61,7 +61,7 @@ public class LevelManager : MonoBehaviour {
 
 	private IEnumerator KillPlayers(int position, float delay) {
 		yield return new WaitForSeconds (delay);
-		var players = GameObject.FindGameObjectsWithTag ("Character").Where (o => o.GetArea() == position).ToList();
+		var players = GameObject.FindGameObjectsWithTag (Constants.CHARACTER_TAG).Where (o => o.GetArea() == position).ToList();
 		players.ForEach (p => {
 			p.GetComponent<PlayerMovement>().DieByFall();
 		});

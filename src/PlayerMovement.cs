@@ -45,14 +45,14 @@ public class PlayerMovement : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        sceneManager = GameObject.FindGameObjectWithTag("SceneManager");
+        sceneManager = GameObject.FindGameObjectWithTag(Constants.SCENE_MANAGER_TAG);
 
         rb = GetComponent<Rigidbody>();
 
         Animator anim = GetComponentInChildren<Animator>();
         if (anim != null)
         {
-            anim.SetBool("Disap", true);
+            anim.SetBool(Constants.ANIM_DISAP, true);
         }
 
         audioSource = GetComponent<AudioSource>();
@@ -74,7 +74,7 @@ public class PlayerMovement : MonoBehaviour
         Animator anim = GetComponentInChildren<Animator>();
         if (anim != null)
         {
-            anim.SetBool("Disap", false);
+            anim.SetBool(Constants.ANIM_DISAP, false);
         }
         Model.SetActive(false);
 
@@ -147,8 +147,8 @@ public class PlayerMovement : MonoBehaviour
 
         if (anim != null)
         {
-            anim.SetBool("Dead", false);
-            anim.SetBool("Fall", false);
+            anim.SetBool(Constants.ANIM_DEAD, false);
+            anim.SetBool(Constants.ANIM_FALL, false);
         }
     }
 
@@ -239,7 +239,7 @@ public class PlayerMovement : MonoBehaviour
         Animator anim = GetComponentInChildren<Animator>();
         if (anim != null)
         {
-            anim.SetBool("Run", false);
+            anim.SetBool(Constants.ANIM_RUN, false);
 
         }
     }
@@ -248,7 +248,7 @@ public class PlayerMovement : MonoBehaviour
     {
         // Revealing is ignored while the model is already visible, so repeated presses do not
         // stack Hide coroutines.
-        if (Input.GetButtonDown("JoystickShow" + Player) && !Model.activeSelf)
+        if (Input.GetButtonDown(Constants.JOYSTICK_SHOW + Player) && !Model.activeSelf)
         {
             mark.Play();
             Model.SetActive(true);
@@ -279,7 +279,7 @@ public class PlayerMovement : MonoBehaviour
         {
             // The d-pad axis must read exactly 1 or -1; partial stick values do not move the
             // player. Up wins over down, left and right when several are pressed.
-            if (Input.GetAxis("dPadVertical" + Player) == 1 || Input.GetButtonDown("keyboardUp" + Player))
+            if (Input.GetAxis(Constants.DPAD_VERTICAL + Player) == 1 || Input.GetButtonDown(Constants.KEYBOARD_UP + Player))
             {
                 // Move Up
                 startingPoint = transform.position;
@@ -292,7 +292,7 @@ public class PlayerMovement : MonoBehaviour
                 Animator anim = GetComponentInChildren<Animator>();
                 if (anim != null)
                 {
-                    anim.SetBool("Run", true);
+                    anim.SetBool(Constants.ANIM_RUN, true);
 
                 }
                 PlayStepAudio();
@@ -300,7 +300,7 @@ public class PlayerMovement : MonoBehaviour
                 StartCoroutine(StopRunning());
 
             }
-            else if (Input.GetAxis("dPadVertical" + Player) == -1 || Input.GetButtonDown("keyboardDown" + Player))
+            else if (Input.GetAxis(Constants.DPAD_VERTICAL + Player) == -1 || Input.GetButtonDown(Constants.KEYBOARD_DOWN + Player))
             {
                 // Move Down
                 startingPoint = transform.position;
@@ -311,7 +311,7 @@ public class PlayerMovement : MonoBehaviour
                 Animator anim = GetComponentInChildren<Animator>();
                 if (anim != null)
                 {
-                    anim.SetBool("Run", true);
+                    anim.SetBool(Constants.ANIM_RUN, true);
 
                 }
 
@@ -319,7 +319,7 @@ public class PlayerMovement : MonoBehaviour
                 StartCoroutine(StopRunning());
 
             }
-            else if (Input.GetAxis("dPadHorizontal" + Player) == -1 || Input.GetButtonDown("keyboardLeft" + Player))
+            else if (Input.GetAxis(Constants.DPAD_HORIZONTAL + Player) == -1 || Input.GetButtonDown(Constants.KEYBOARD_LEFT + Player))
             {
                 // Move Left
                 startingPoint = transform.position;
@@ -330,7 +330,7 @@ public class PlayerMovement : MonoBehaviour
                 Animator anim = GetComponentInChildren<Animator>();
                 if (anim != null)
                 {
-                    anim.SetBool("Run", true);
+                    anim.SetBool(Constants.ANIM_RUN, true);
 
                 }
 
@@ -338,7 +338,7 @@ public class PlayerMovement : MonoBehaviour
                 StartCoroutine(StopRunning());
 
             }
-            else if (Input.GetAxis("dPadHorizontal" + Player) == 1 || Input.GetButtonDown("keyboardRight" + Player))
+            else if (Input.GetAxis(Constants.DPAD_HORIZONTAL + Player) == 1 || Input.GetButtonDown(Constants.KEYBOARD_RIGHT + Player))
             {
                 // Move Right
                 startingPoint = transform.position;
@@ -349,7 +349,7 @@ public class PlayerMovement : MonoBehaviour
                 Animator anim = GetComponentInChildren<Animator>();
                 if (anim != null)
                 {
-                    anim.SetBool("Run", true);
+                    anim.SetBool(Constants.ANIM_RUN, true);
 
                 }
 
@@ -371,14 +371,14 @@ public class PlayerMovement : MonoBehaviour
     {
         switch (collision.gameObject.tag)
         {
-            case "Wall":
+            case Constants.WALL_TAG:
                 hitWall = true;
                 break;
-            case "Pig":
+            case Constants.PIG_TAG:
                 hitPig = true;
                 break;
             // Players pass through each other; the pair stays non-colliding from then on.
-            case "Character":
+            case Constants.CHARACTER_TAG:
                 // No clipping
                 Physics.IgnoreCollision(
                     GetComponent<Collider>(), 
@@ -402,7 +402,7 @@ public class PlayerMovement : MonoBehaviour
         Animator anim = GetComponentInChildren<Animator>();
         if (anim != null)
         {
-            anim.SetBool("Dead", true);
+            anim.SetBool(Constants.ANIM_DEAD, true);
         }
         Die();
     }
@@ -421,7 +421,7 @@ public class PlayerMovement : MonoBehaviour
         Animator anim = GetComponentInChildren<Animator>();
         if (anim != null)
         {
-            anim.SetBool("Fall", true);
+            anim.SetBool(Constants.ANIM_FALL, true);
         }
         Die();
     }
@@ -447,10 +447,10 @@ public class PlayerMovement : MonoBehaviour
     {
         switch (collision.gameObject.tag)
         {
-            case "Wall":
+            case Constants.WALL_TAG:
                 hitWall = false;
                 break;
-            case "Pig":
+            case Constants.PIG_TAG:
                 hitPig = false;
                 // Leaving a pig also stops any leftover motion.
                 rb.velocity = Vector3.zero;
@@ -465,7 +465,7 @@ public class PlayerMovement : MonoBehaviour
         Animator anim = GetComponentInChildren<Animator>();
         if (anim != null)
         {
-            anim.SetBool("Gong", false);
+            anim.SetBool(Constants.ANIM_GONG, false);
         }
         Model.SetActive(false);
 
@@ -477,12 +477,12 @@ public class PlayerMovement : MonoBehaviour
 
         switch (other.gameObject.tag)
         {
-            case "Grass":
+            case Constants.GRASS_TAG:
                 other.gameObject.GetComponent<Animator>().SetBool("Moving", true);
                 other.gameObject.GetComponent<AudioSource>().Play();
                 StartCoroutine(StopGrass(other.gameObject.GetComponent<Animator>()));
                 break;
-            case "Gong":
+            case Constants.GONG_TAG:
                 // Only a gong that reports a started wave shows the player and plays its sound.
                 if (other.GetComponent<GongTile>().TriggerWave(Player))
                 {
@@ -491,15 +491,15 @@ public class PlayerMovement : MonoBehaviour
                     Animator anim = GetComponentInChildren<Animator>();
                     if (anim != null)
                     {
-                        anim.SetBool("Gong", true); 
+                        anim.SetBool(Constants.ANIM_GONG, true); 
                     }
                     StartCoroutine(StopGonging());
                 }
                 break;
-            case "Pig":
+            case Constants.PIG_TAG:
                 other.GetComponent<PigBehaviour>().TriggerPig();
                 break;
-            case "Wave":
+            case Constants.WAVE_TAG:
                 int starter = other.gameObject.GetComponentInParent<GongTile>().startedByPlayer;
                 // A player's own wave is made non-colliding with them; any other wave kills them
                 // and credits its starter.
@@ -516,7 +516,7 @@ public class PlayerMovement : MonoBehaviour
                     DieByPlayer(starter);
                 }
                 break;
-            case "Water":
+            case Constants.WATER_TAG:
                 ParticleSystem ps = other.gameObject.GetComponentInChildren<ParticleSystem>();
                 ps.Clear();
                 ps.Play();
@@ -561,7 +561,7 @@ public class PlayerMovement : MonoBehaviour
     {
         switch (other.gameObject.tag)
         {
-            case "Grass":
+            case Constants.GRASS_TAG:
                 // Grass left behind is tinted green on every child renderer.
                 other.GetComponentsInChildren<Renderer>().ToList().ForEach(r => r.material.color = Color.green);
                 break;
